@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Branono{
+
+	/// <summary>
+	/// Empty subclass that fixes which matcher the default name resolves to.
+	/// </summary>
+	public class DefaultLanguageFileMatcher : DefaultLanguageFileMatcherAndroid {
+	}
+}

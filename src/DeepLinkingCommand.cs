@@ -1,0 +1,64 @@
+using UnityEngine;
+using strange.extensions.command.impl;
+using SocialReward;
+
+/// <summary>
+/// Deep linking command.
+/// </summary>
+public class DeepLinkingCommand : EventCommand
+{
+	[Inject]
+	public UserModel ModelUser { get; set; }
+	
+	[Inject]
+	public OperationsModel ModelOperations { get; set; }
+	
+	
+	// ---
+	
+	
+	public DeepLinkingCommand()
+	{
+	}
+	
+	
+	// ---
+	
+	
+	public override void Execute()
+	{
+		// Without a user the pending URL is kept, so the link can be handled once a user exists.
+		if (ModelUser.User == null)
+		{
+			return;
+		}
+
+		var url = Main.DeepURL;
+		// Cleared first so the same link is not handled twice.
+		Main.DeepURL = string.Empty;
+		
+		var tmp1 = url.Split (new string[] { "://" }, System.StringSplitOptions.None);
+		if (tmp1.Length <= 1)
+		{
+			return;
+		}
+		
+		tmp1 = tmp1 [1].Split ('/');
+		if (tmp1.Length <= 1 || tmp1 [0] != "open-operation")
+		{
+			return;
+		}
+		
+		foreach (OperationData o in ModelOperations.Operations)
+		{
+			if (o.AdbxId == tmp1 [1])
+			{
+				dispatcher.Dispatch (BuildViewEvent.OPERATION, o);
+				return;
+			}
+		}
+		
+		// An unknown operation id opens the map instead.
+		dispatcher.Dispatch (BuildViewEvent.MAP);
+	}
+}
