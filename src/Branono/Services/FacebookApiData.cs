@@ -17,7 +17,7 @@ namespace Branono.Services
         protected FacebookApiData() {
         }
 
-        public FacebookApiData(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, Dictionary<string, string> formData) {
+        public FacebookApiData(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, Dictionary<string, string> formData = null) {
             Query = query;
             Method = method;
             Callback = callback;
