@@ -1,0 +1,7 @@
+namespace Branono
+{
+	public interface IAlertViewDelegate
+	{
+		void AlertViewDidDismiss();
+	}
+}

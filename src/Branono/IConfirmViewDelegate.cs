@@ -1,0 +1,9 @@
+namespace Branono
+{
+	public interface IConfirmViewDelegate
+	{
+		void ConfirmViewDidConfirm();
+
+		void ConfirmViewDidCancel();
+	}
+}
