@@ -389,7 +389,7 @@ namespace GameServer
 				.Append(h(query["best_points_number"] ?? "0")).Append(")</p>\n");
 			sb.Append("<p>").Append(player != null ? "Player: " + h(player.FirstName + " " + player.LastName)
 				: "No valid operation token").Append("</p>\n");
-			sb.Append("<p><a href=\"adbxapp://adbxapp\">Back to the map</a></p>\n");
+			sb.Append("<p><a href=\"uniwebview://adbxapp\">Back to the map</a></p>\n");
 			sb.Append("<p><a href=\"adbxblank://").Append(_Prefix).Append("operations/").Append(h(adbxId))
 				.Append("/rules\">Rules (opens in the browser)</a></p>\n</body></html>\n");
 			return sb.ToString();
