@@ -193,7 +193,7 @@ namespace UnityEngine
 		private static void _Gone(Component c)
 		{
 			var b = c as MonoBehaviour;
-			if (b == null) return;
+			if (ReferenceEquals(b, null)) return;
 			StopCoroutine(b, null);
 			if (b.awoken)
 			{
