@@ -79,8 +79,12 @@ namespace SocialReward
 
 		public void Retry()
 		{
-			// On affiche le loader.
-			dispatcher.Dispatch(SignalEnum.SHOW_PROTECT);
+			// On affiche le loader, only while the first page is awaited: once it has loaded,
+			// nothing hides the loader again (see _FirstLoading).
+			if (_FirstLoading)
+			{
+				dispatcher.Dispatch(SignalEnum.SHOW_PROTECT);
+			}
 			if (WebView != null)
 			{
 				WebView.Reload();
