@@ -198,7 +198,8 @@ public static class Program
 				var isOn = c.GetType().GetField("isOn");
 				if (isOn != null && isOn.FieldType == typeof(bool)) notes.Add((bool)isOn.GetValue(c) ? "[on]" : "[off]");
 			}
-			if (notes.Count > 0) Engine.Print("  " + _Path(go) + " " + string.Join(" ", notes));
+			// the views themselves (children of Main's layers) are always listed
+			if (notes.Count > 0 || go.transform.parent.parent == _Main.transform) Engine.Print(("  " + _Path(go) + " " + string.Join(" ", notes)).TrimEnd());
 		}
 		if (UniWebView.Current != null) Engine.Print("  [webview] " + (UniWebView.Current.Shown ? "shown " : "hidden ") + UniWebView.Current.PageUrl);
 		if (NativeUIFunctions.Current != null) Engine.Print("  [dialog] " + NativeUIFunctions.Current);

@@ -1,7 +1,7 @@
 // Stand-in for the UniWebView plugin (UniWebView component, the device's embedded web view): pages are
 // fetched over HTTP on a background task and the load events are raised on the frame loop
 // (UnityEngine.Engine.Post), as the native side's messages would arrive. The host drives it with
-// UniWebView.Current, Navigate(url) and Back(); a url whose scheme was added with AddUrlScheme (or
+// UniWebView.Current and Navigate(url); a url whose scheme was added with AddUrlScheme (or
 // "uniwebview") becomes a UniWebViewMessage instead of a load. Any answer other than 2xx, or no
 // network, fails the load.
 using System;
@@ -107,17 +107,6 @@ public class UniWebView : MonoBehaviour {
 			if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(target));
 		} else {
 			_Load(target);
-		}
-	}
-
-	/// <summary>Host: the device back button. No history is kept, so the web view asks
-	/// OnWebViewShouldClose; true (or no listener) hides and destroys it.</summary>
-	public void Back() {
-		bool close = OnWebViewShouldClose == null || OnWebViewShouldClose(this);
-		Engine.Print("[webview] back: " + (close ? "closed" : "kept"));
-		if (close) {
-			Hide();
-			Destroy(this);
 		}
 	}
 
