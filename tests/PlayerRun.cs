@@ -38,13 +38,4 @@ public static class PlayerRun
 			return output;
 		}
 	}
-
-	/// <summary>The output from the last echo of `command` to the next command echo.</summary>
-	public static string After(string output, string command)
-	{
-		int i = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
-		Assert.True(i >= 0, "no command " + command + " in:\n" + output);
-		int next = output.IndexOf("\n> ", i + 2, StringComparison.Ordinal);
-		return next < 0 ? output.Substring(i) : output.Substring(i, next - i + 1);
-	}
 }
