@@ -154,18 +154,18 @@ public static class Program
 
 	private static void _Click(GameObject go)
 	{
-		var target = new[] { go }.Concat(Engine_Descendants(go)).FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<IPointerClickHandler>() != null);
+		var target = new[] { go }.Concat(_Descendants(go)).FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<IPointerClickHandler>() != null);
 		if (target == null) throw new Exception("nothing to click on " + go.name);
 		Engine.Print("[click] " + _Path(target));
 		foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData());
 	}
 
-	private static IEnumerable<GameObject> Engine_Descendants(GameObject go)
+	private static IEnumerable<GameObject> _Descendants(GameObject go)
 	{
 		foreach (Transform child in go.transform)
 		{
 			yield return child.gameObject;
-			foreach (var o in Engine_Descendants(child.gameObject)) yield return o;
+			foreach (var o in _Descendants(child.gameObject)) yield return o;
 		}
 	}
 
@@ -182,7 +182,7 @@ public static class Program
 
 	private static void _Dump()
 	{
-		foreach (var go in Engine_Descendants(_Main).Where(o => o.activeInHierarchy && o.name != "delete" && !_Path(o).Split('/').Contains("delete")))
+		foreach (var go in _Descendants(_Main).Where(o => o.activeInHierarchy && o.name != "delete" && !_Path(o).Split('/').Contains("delete")))
 		{
 			var notes = new List<string>();
 			var text = go.GetComponent<Text>();

@@ -188,9 +188,7 @@ namespace UnityEngine
 		public void SetParent(Transform p)
 		{
 			bool wasActive = gameObject.activeInHierarchy;
-			if (_parent != null) _parent.children.Remove(this);
-			_parent = p;
-			if (p != null) p.children.Add(this);
+			this.SetParentRaw(p);
 			bool active = gameObject.activeInHierarchy;
 			if (!wasActive && active) Engine.Activate(gameObject);
 			else if (wasActive && !active) Engine.Deactivate(gameObject);
