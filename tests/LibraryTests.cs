@@ -119,7 +119,8 @@ public class LibraryTests
 
 		Assert.True(loggedOut);
 		Assert.False(fb.IsLoggedIn);
-		Assert.Throws<NullReferenceException>(() => fb.UserId);
+		Assert.Null(fb.UserId);
+		Assert.Null(fb.AccessToken);
 		Assert.False(File.Exists(Path.Combine(dir, "facebook.json")));
 		foreach (string line in new[] { "[facebook] init", "[facebook] login 10000", "[facebook] api GET /me?fields=id,first_name,email",
 			"[facebook] request \"Join me\" to 10001,10002", "[facebook] api POST /me/ns:play error", "[facebook] logout" })

@@ -319,13 +319,16 @@ public class RuleTests
 		Assert.Equal("NO_SUCH_KEY", loc.Get("NO_SUCH_KEY"));
 		var mo = new MoParser("Languages/en_EN");
 		Assert.Equal("Retry", mo.Messages["API_BUTTON_CONFIRM"]);
-		Assert.Null(new MoParser("Config").Messages); // not a catalogue: bad magic
+		var bad = new MoParser("Config"); // not a catalogue: bad magic
+		Assert.Null(bad.Messages);
+		Assert.Null(bad.Messages);
 
 		var other = new GameObject("loc-test").AddComponent<LocalizationService>();
 		Assert.Equal("BUTTON_PLAY", other.Get("BUTTON_PLAY")); // nothing loaded
 		other.Load("Languages/xx_XX");
 		Assert.Equal("BUTTON_PLAY", other.Get("BUTTON_PLAY"));
 		other.Load("Config");
+		Assert.Equal("BUTTON_PLAY", other.Get("BUTTON_PLAY"));
 		Assert.Equal("BUTTON_PLAY", other.Get("BUTTON_PLAY"));
 		UnityEngine.Object.DestroyImmediate(other.gameObject);
 
@@ -408,6 +411,20 @@ public class RuleTests
 	{
 		Assert.Equal("f7bc83f430538424b13298e6aa6fb143ef4d59a14946175997479dbc2d1a3cd8",
 			Hmac.Get256("The quick brown fox jumps over the lazy dog", "key"));
+	}
+
+	[Fact]
+	public void CoroutineHelper_stop_cancels_the_delayed_action_that_run_started()
+	{
+		RuleEnv.Library();
+		CoroutineHelper helper = ServiceLocator.Instance.CoroutineHelper;
+		int stopped = 0, kept = 0;
+		Action stop = () => stopped++;
+		helper.Run(1f, stop);
+		helper.Run(1f, () => kept++);
+		helper.Stop(1f, stop);
+		for (int i = 0; i < 45; i++) Engine.Frame(1f / 30);
+		Assert.Equal((0, 1), (stopped, kept));
 	}
 
 	// ---- data
@@ -540,15 +557,15 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void HttpRequest_url_appends_parameters_unescaped_and_each_only_once()
+	public void HttpRequest_url_appends_parameters_escaped_and_each_only_once()
 	{
 		var r = new HttpRequest { Url = "http://h/api/getUser" };
 		Assert.Equal("http://h/api/getUser", r.Url);
 		r.AddParameter("a", "1");
-		r.AddParameter("b", "x y");
-		Assert.Equal("http://h/api/getUser?a=1&b=x y", r.Url);
+		r.AddParameter("b", "x y&c=d é");
+		Assert.Equal("http://h/api/getUser?a=1&b=x%20y%26c%3Dd%20%C3%A9", r.Url);
 		Assert.Throws<ArgumentException>(() => r.AddParameter("a", "2"));
 		r.AddVariable("token", "t");
-		Assert.Equal("http://h/api/getUser?a=1&b=x y", r.Url); // variables are form data, not query
+		Assert.Equal("http://h/api/getUser?a=1&b=x%20y%26c%3Dd%20%C3%A9", r.Url); // variables are form data, not query
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Branono
@@ -10,6 +11,8 @@ namespace Branono
     /// </summary>
     public class CoroutineHelper : MonoBehaviour
     {
+        private Dictionary<KeyValuePair<float, Action>, IEnumerator> _Delayed = new Dictionary<KeyValuePair<float, Action>, IEnumerator>();
+
         public void Run(IEnumerator routine)
         {
             StartCoroutine(routine);
@@ -21,7 +24,9 @@ namespace Branono
         /// </summary>
         public void Run(float delay, Action action)
         {
-            StartCoroutine(_Coroutine(delay, action));
+            IEnumerator routine = _Coroutine(delay, action);
+            _Delayed[new KeyValuePair<float, Action>(delay, action)] = routine;
+            StartCoroutine(routine);
         }
 
         public void Stop(IEnumerator routine)
@@ -30,17 +35,21 @@ namespace Branono
         }
 
         /// <summary>
-        /// This builds a new enumerator, so it does not match the one started by Run and stops
-        /// nothing.
+        /// Stops the delayed action that Run started with the same delay and action.
         /// </summary>
         public void Stop(float delay, Action action)
         {
-            StopCoroutine(_Coroutine(delay, action));
+            IEnumerator routine;
+            if (_Delayed.TryGetValue(new KeyValuePair<float, Action>(delay, action), out routine))
+            {
+                StopCoroutine(routine);
+            }
         }
 
         private IEnumerator _Coroutine(float delay, Action action)
         {
             yield return new WaitForSeconds(delay);
+            _Delayed.Remove(new KeyValuePair<float, Action>(delay, action));
 
             if (action != null)
             {

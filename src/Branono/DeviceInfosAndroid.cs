@@ -7,8 +7,9 @@ namespace Branono
 	/// </summary>
 	public class DeviceInfosAndroid : DeviceInfosBase
 	{
-		public DeviceInfosAndroid()
+		protected override void Awake()
 		{
+			base.Awake();
 			Locale = LocalizationService.GetLocale();
 		}
 	}

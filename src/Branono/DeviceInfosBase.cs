@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Branono
 {
 	/// <summary>
-	/// Collects device and platform details once at construction; subclasses override the check
+	/// Collects device and platform details once in Awake; subclasses override the check
 	/// methods.
 	/// </summary>
 	public class DeviceInfosBase : MonoBehaviour
@@ -47,10 +47,9 @@ namespace Branono
         public bool IsDeviceJailbroken { get; protected set; }
 
         /// <summary>
-        /// Unity API calls in a MonoBehaviour constructor run when AddComponent creates the
-        /// component.
+        /// Unity API calls are made here, not in a constructor, where Unity does not allow them.
         /// </summary>
-        public DeviceInfosBase()
+        protected virtual void Awake()
         {
             UserAgent = "unkkown";
             Locale = "en_US";

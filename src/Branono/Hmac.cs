@@ -13,8 +13,9 @@ public class Hmac
         UTF8Encoding encoding = new UTF8Encoding();
         byte[] keyByte = encoding.GetBytes (key);
         byte[] messageBytes = encoding.GetBytes (content);
-        HMACSHA256 hmacsha256 = new HMACSHA256 (keyByte);
-        return System.BitConverter.ToString (hmacsha256.ComputeHash(messageBytes)).Replace ("-", string.Empty).ToLower ();
+        using (HMACSHA256 hmacsha256 = new HMACSHA256 (keyByte)) {
+            return System.BitConverter.ToString (hmacsha256.ComputeHash(messageBytes)).Replace ("-", string.Empty).ToLower ();
+        }
     }
 }
 }

@@ -24,8 +24,7 @@ namespace Branono {
 		}
 			
 		/// <summary>
-		/// Query values are appended without URL escaping, so "&amp;" or "=" inside a value splits
-		/// it; for example {a:1,b:2} gives "url?a=1&amp;b=2".
+		/// Query keys and values are URL-escaped; for example {a:1,b:2} gives "url?a=1&amp;b=2".
 		/// </summary>
 		public String Url {
 			get {
@@ -37,7 +36,7 @@ namespace Branono {
 						if (builder != "?") {
 							builder += "&";
 						}
-						builder = builder + pair.Key + "=" + pair.Value;
+						builder = builder + Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(pair.Value);
 					}
 				}
 				return url + builder;

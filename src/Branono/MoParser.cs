@@ -45,6 +45,7 @@ namespace Branono{
 					// still find messages empty.
 					if (magic != MAGIC && magic != MAGIC_SWAPPED) {
 						reader.Close();
+						reader = null;
 						return null;
 					}
 					
@@ -52,11 +53,11 @@ namespace Branono{
 					
 					reader.ReadUInt32(); // Revision.
 
-					uint numOfStrings = reader.ReadUInt32();
+					uint numOfStrings = swap(reader.ReadUInt32());
 					
-					uint originalStringsOffset = reader.ReadUInt32();
+					uint originalStringsOffset = swap(reader.ReadUInt32());
 					
-					uint translatedStringsOffset = reader.ReadUInt32();
+					uint translatedStringsOffset = swap(reader.ReadUInt32());
 
 					reader.ReadUInt32(); // hashSize can be ignored.
 
@@ -119,8 +120,8 @@ namespace Branono{
 				// stream elsewhere.
 				stream.Seek(offset + (i*8), SeekOrigin.Begin);
 				
-				uint length = reader.ReadUInt32();
-				uint stringOffset = reader.ReadUInt32();
+				uint length = swap(reader.ReadUInt32());
+				uint stringOffset = swap(reader.ReadUInt32());
 				
 				stream.Seek(stringOffset, SeekOrigin.Begin);
 				
@@ -132,10 +133,10 @@ namespace Branono{
 			return values.ToArray();
 		}
 		
-		int swap(int ui)
+		uint swap(uint ui)
 		{
 		    return (swappedBytes)? 
-		        (int)(ui << 24 | (ui & 0xff00) << 8 | (ui >> 8) & 0xff00 | ui >> 24) 
+		        (ui << 24 | (ui & 0xff00) << 8 | (ui >> 8) & 0xff00 | ui >> 24) 
 		        : ui;
 		}
 	}

@@ -62,14 +62,14 @@ namespace Branono.Services
 
         public string UserId
         {
-            // CurrentAccessToken is null before login, so this throws instead of returning null.
-            get { return Facebook.Unity.AccessToken.CurrentAccessToken.UserId; }
+            // CurrentAccessToken is null before login and after logout; null is returned then.
+            get { return Facebook.Unity.AccessToken.CurrentAccessToken != null ? Facebook.Unity.AccessToken.CurrentAccessToken.UserId : null; }
             set { }
         }
 
         public string AccessToken
         {
-            get { return Facebook.Unity.AccessToken.CurrentAccessToken.TokenString; }
+            get { return Facebook.Unity.AccessToken.CurrentAccessToken != null ? Facebook.Unity.AccessToken.CurrentAccessToken.TokenString : null; }
             set { }
         }
 
