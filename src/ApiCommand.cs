@@ -204,9 +204,8 @@ public class ApiCommand : EventCommand
         Logger.LogError(this.GetType() + ".Error( " + _Method + " ) -> errorCode = " + errorCode);
 
         ServiceLocator.Instance.GoogleAnalytics.SendGoogleAnalytics(GoogleAnalyticsConst.TITLESCREENERROR);
-        // Release runs on every error, even though a retry later goes back through _CheckInternet
-        // on this same instance.
-        Release();
+        // The command stays retained while a retry can still run on this instance; it is
+        // released when it finishes or stops retrying.
         if (!string.IsNullOrEmpty(errorCode))
         {
             // ERROR_BAD_TOKEN = "4"
@@ -219,6 +218,7 @@ public class ApiCommand : EventCommand
                 // cached views and rebuilds footer, header and map without showing an alert.
                 if (_CountErrorOperation >= 2)
                 {
+                    Release();
                     BuildViewCommand.ClearCache();
                     dispatcher.Dispatch(BuildViewEvent.FOOTER);
                     dispatcher.Dispatch(BuildViewEvent.HEADER);

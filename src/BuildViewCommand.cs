@@ -116,17 +116,17 @@ public class BuildViewCommand : EventCommand
 			_Events.Add(new TmEvent(evt.type, evt.target, evt.data));
 		}
 		
-		if(currentIndex == -1)
-		{
-			_Direction = TweenDirection.NONE;
-		}
-		else if(eventType == BuildViewEvent.HEADER)
+		if(eventType == BuildViewEvent.HEADER)
 		{
 			_Direction = TweenDirection.TOP_TO_BOTTOM;
 		}
 		else if(eventType == BuildViewEvent.FOOTER)
 		{
 			_Direction = TweenDirection.BOTTOM_TO_TOP;
+		}
+		else if(currentIndex == -1)
+		{
+			_Direction = TweenDirection.NONE;
 		}
 		else if(currentIndex < previousIndex)
 		{

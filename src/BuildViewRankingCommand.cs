@@ -18,6 +18,8 @@ public class BuildViewRankingCommand : BuildViewCommand
 		base.Execute();
 		
 		ApiCommand.EXECUTED = true;
+		// Kept until the ranking arrives.
+		Retain();
 		dispatcher.AddListener(ApiEvent.ON_GET_RANKING, _OnGetRanking);
 		// Asks for the all-time ranking; the reply is cached for later use.
 		dispatcher.Dispatch(ApiEvent.GET_RANKING, RankData.Create(RankPeriod.ALL, false));
@@ -29,5 +31,6 @@ public class BuildViewRankingCommand : BuildViewCommand
 		Build(CACHE_DATA = evt.data as RankingViewData);
 		
 		ApiCommand.EXECUTED = false;
+		Release();
 	}
 }

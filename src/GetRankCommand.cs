@@ -36,8 +36,7 @@ public class GetRankCommand : ApiCommand
 	
 	public override void OnFinish(JSONObject data)
 	{
-		// Convert.ToInt16 throws for totals beyond 32767.
-		int total = Convert.ToInt16(data.GetNumber("total"));
+		int total = Convert.ToInt32(data.GetNumber("total"));
 		JSONArray users = data.GetArray("users");
 		int maxUsers = users.Length;
         UserData[] usersData = new UserData[maxUsers];

@@ -41,6 +41,8 @@ public class GetRankingCommand : EventCommand
 		_Offset = rankData.Offset;
 		if (_Offset < 0) _Offset = 0;
 
+		// Kept until the replies have arrived and the ranking is sent.
+		Retain();
         _GetMe();
     }
 
@@ -90,6 +92,7 @@ public class GetRankingCommand : EventCommand
 			// and pages.
 			ModelRanking.DeleteUsers();
 			dispatcher.Dispatch(ApiEvent.ON_GET_RANKING, RankingViewData.Create(null, null, 0, 0, 0));
+			Release();
 		}
 	}
 
@@ -112,6 +115,7 @@ public class GetRankingCommand : EventCommand
 		else
         {
 			dispatcher.Dispatch(ApiEvent.ON_GET_RANKING, RankingViewData.Create(_Me, ModelRanking.Users, _Total, _Page, _PageLength));
+			Release();
 		}
     }
 }

@@ -79,9 +79,7 @@ public class LoginCommand : ApiCommand
 			variables.Add ("social_data",  data.ToString ());
 		}
 		
-		// Both error slots take the internet-login message, so a server failure shows the same
-		// text as a lost connection.
-		Start (isSocial ? "loginSocial" : "loginAnonymous", NativeUIError.INTERNET_API_LOGIN, NativeUIError.INTERNET_API_LOGIN, variables);
+		Start (isSocial ? "loginSocial" : "loginAnonymous", NativeUIError.INTERNET_API_LOGIN, NativeUIError.API_LOGIN, variables);
 	}
 	
 	

@@ -30,7 +30,6 @@ public class RemoveViewCommand : EventCommand
 		RectTransform layer = null;
 		
 		// Maps a prefab name to its layer; must match _GetLayerByEventType in BuildViewCommand.
-		// "PFRule" has no entry, so it logs an error and nothing is hidden.
 		if(data.PrefabName == "PFProtect")					layer = ContextView.GetComponent<Main>().Protect;
 		else if(data.PrefabName == "PFBackground")			layer = ContextView.GetComponent<Main>().Background;
 		
@@ -43,6 +42,7 @@ public class RemoveViewCommand : EventCommand
 		else if(data.PrefabName == "PFOperation")        	layer = ContextView.GetComponent<Main>().Screen;
 		else if(data.PrefabName == "PFProfil")             	layer = ContextView.GetComponent<Main>().Screen;
 		else if(data.PrefabName == "PFRanking")        		layer = ContextView.GetComponent<Main>().Screen;
+		else if(data.PrefabName == "PFRule")        		layer = ContextView.GetComponent<Main>().Screen;
 		else if(data.PrefabName == "PFSplash")      		layer = ContextView.GetComponent<Main>().Screen;
 		
 		else 

@@ -53,9 +53,9 @@ public class ShowNativeUICommand : EventCommand, IAlertViewDelegate, IConfirmVie
 				break;
 			
 			case NativeUIType.SPINNER:
-				// A spinner keeps the delegates and the retained command until some later alert or
-				// confirm callback clears them.
+				// A spinner has no answer to wait for, so the command releases at once.
 				nativeUI.ShowSpinner (_Data.SpinnerId);
+				_RemoveDelegates ();
 				break;
 			
 			default:

@@ -68,9 +68,8 @@ public class UniWebViewEdgeInsets {
 	/// <returns><c>true</c> of <paramref name="inset1"/> and <paramref name="inset2"/> had same value of same
 	/// insets.</returns>
 	public static bool operator ==(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		// A null left operand throws NullReferenceException, because Equals is called on it. A
-		// non-null instance compared with null gives false.
-		return inset1.Equals(inset2);
+		// Two nulls are equal; a null and an instance are not.
+		return object.ReferenceEquals(inset1, null) ? object.ReferenceEquals(inset2, null) : inset1.Equals(inset2);
 	}
 	
 	/// <summary>
@@ -81,7 +80,7 @@ public class UniWebViewEdgeInsets {
 	/// <returns><c>true</c> of <paramref name="inset1"/> and <paramref name="inset2"/> have different values.</returns>
 	public static bool operator !=(UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
 		// This has the same null behaviour as ==.
-		return !inset1.Equals(inset2);
+		return !(inset1 == inset2);
 	}
 	
 }

@@ -17,7 +17,7 @@ public struct UniWebViewMessage {
 		scheme = messageObject[0];
 		string path="";
 		for (int i=1; i<messageObject.Length; i++) {
-			path+=messageObject[i];
+			path+=(i>1 ? "://" : "")+messageObject[i];
 		}
 		// Only the text between the first and second '?' is read as arguments.
 		string[] pathWithArgs=path.Split(new char[]{'?'});

@@ -45,7 +45,7 @@ public class ErrorPathTests
 		string o = Run("click ButtonPlay\ndialog ok\nwait 3", device, "loginSocial:9:1");
 		string play = Sec(o, "click ButtonPlay");
 		JobRun.Order(play, "[server] loginSocial error 9", "[server] loginAnonymous ok");
-		JobRun.Order(play, "[server] loginAnonymous ok", "[dialog] alert \"Error\" We could not sign you in.");
+		JobRun.Order(play, "[server] loginAnonymous ok", "[dialog] alert \"Error\" An error occurred while signing you in.");
 		Assert.Contains("[server] loginSocial ok", Sec(o, "wait 3"));
 	}
 

@@ -197,6 +197,20 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void Rank_replies_keep_totals_above_32767()
+	{
+		var dispatcher = new EventDispatcher();
+		var users = new UserModel { User = User(7, 36) };
+		var got = new List<int>();
+		dispatcher.AddListener(ApiEvent.ON_GET_MY_RANK, (IEvent e) => got.Add(((RankingViewData)e.data).Total));
+		dispatcher.AddListener(ApiEvent.ON_GET_RANK, (IEvent e) => got.Add(((RankingViewData)e.data).Total));
+		JSONObject reply = JSONObject.Parse("{\"total\":40000,\"users\":[{\"id\":7,\"rank\":36}]}");
+		new GetMyRankCommand { ModelUser = users, dispatcher = dispatcher }.OnFinish(reply);
+		new GetRankCommand { ModelUser = users, dispatcher = dispatcher }.OnFinish(reply);
+		Assert.Equal(new[] { 40000, 40000 }, got);
+	}
+
+	[Fact]
 	public void RankingModel_places_users_by_rank_and_finds_shared_ids()
 	{
 		var m = new RankingModel();
@@ -479,6 +493,7 @@ public class RuleTests
 	[Theory]
 	[InlineData("uniwebview://adbxapp/?a=1&b=x%20y&c&a=2", "uniwebview", "adbxapp", "a=2;b=x y")]
 	[InlineData("game://p/q/?k=a=b&n=%C3%A9?z=1", "game", "p/q", "k=a;n=é")]
+	[InlineData("adbxblank://open/http://h.example/p?u=http://h.example/q", "adbxblank", "open/http://h.example/p", "u=http://h.example/q")]
 	[InlineData("adbxapp", null, null, null)]
 	public void UniWebViewMessage_splits_scheme_path_and_unescaped_arguments(string raw, string scheme, string path, string args)
 	{
@@ -503,7 +518,11 @@ public class RuleTests
 		Assert.True(a != swapped);
 		Assert.False(a.Equals(new InsetsChild()));
 		Assert.False(a == null);
-		Assert.Throws<NullReferenceException>(() => (UniWebViewEdgeInsets)null == a);
+		UniWebViewEdgeInsets none = null;
+		Assert.False(none == a);
+		Assert.True(none != a);
+		Assert.True(none == null);
+		Assert.False(none != null);
 	}
 
 	// ---- small utilities
