@@ -41,12 +41,12 @@ public class AddLocalNotificationsCommand : EventCommand
 		notifications.Add (new object[] {5,     0,   17,  17, "utm_source=notification&utm_medium=wp&utm_campaign=WP5", locale.Get ("APP_NAME"), locale.Get ("LOCAL_NOTIF_PW5"), 0});
 
 		// Registration time in seconds since 1970, the base of every reminder.
-		int timestamp  = ModelUser.User.TimeStampRegister;
-		int timestamp2 = (int)DateUtils.TimeStamp ();
-		int timestamp3 = 0;
+		int timestampRegister = ModelUser.User.TimeStampRegister;
+		int timestampNow = (int)DateUtils.TimeStamp ();
+		int timestampNotification = 0;
 		
-		var d1 = new DateTime (1970, 1, 1, 0, 0, 0).AddSeconds (timestamp);
-		DateTime d2;
+		var dateRegister = new DateTime (1970, 1, 1, 0, 0, 0).AddSeconds (timestampRegister);
+		DateTime dateNotification;
 		
 		foreach (object[] notif in notifications)
 		{
@@ -62,27 +62,27 @@ public class AddLocalNotificationsCommand : EventCommand
 			// An all-zero row fires 10 seconds after registration time, mostly already past.
 			if (month > 0 || day > 0 || hour > 0)
 			{
-				d2 = new DateTime (d1.Year, d1.Month, d1.Day, hour, 0, 0).AddMonths (month).AddDays (day);
+				dateNotification = new DateTime (dateRegister.Year, dateRegister.Month, dateRegister.Day, hour, 0, 0).AddMonths (month).AddDays (day);
 			}
 			else
 			{
-				d2 = new DateTime (d1.Year, d1.Month, d1.Day, d1.Hour, d1.Minute, d1.Second).AddSeconds (10);
+				dateNotification = new DateTime (dateRegister.Year, dateRegister.Month, dateRegister.Day, dateRegister.Hour, dateRegister.Minute, dateRegister.Second).AddSeconds (10);
 			}
 			
-			timestamp3 = (int)DateUtils.TimeStamp (d2);
+			timestampNotification = (int)DateUtils.TimeStamp (dateNotification);
 			
 			// Cancelled before scheduling so a rerun replaces rather than duplicates each id.
 			Notification.CancelLocalNotification (id);
 			
 			// Reminders whose time has passed are only cancelled, not rescheduled.
-			if (timestamp3 > timestamp2)
+			if (timestampNotification > timestampNow)
 			{
-				Notification.ScheduleLocalNotification (id, title, body, url, timestamp3, alertAction);
+				Notification.ScheduleLocalNotification (id, title, body, url, timestampNotification, alertAction);
 			} 
 		}
 
 		// Reset Secret Reward
-		var dateResetReward = new DateTime (d1.Year, d1.Month, d1.Day, 11, 0, 0).AddDays (7);
+		var dateResetReward = new DateTime (dateRegister.Year, dateRegister.Month, dateRegister.Day, 11, 0, 0).AddDays (7);
 		var timestampResetReward  = (int)DateUtils.TimeStamp (dateResetReward);
 		// Id 0 is the badge reset, scheduled 7 days after registration at 11:00.
 		Notification.CancelLocalNotification (0);

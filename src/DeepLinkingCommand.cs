@@ -37,21 +37,21 @@ public class DeepLinkingCommand : EventCommand
 		// Cleared first so the same link is not handled twice.
 		Main.DeepURL = string.Empty;
 		
-		var tmp1 = url.Split (new string[] { "://" }, System.StringSplitOptions.None);
-		if (tmp1.Length <= 1)
+		var parts = url.Split (new string[] { "://" }, System.StringSplitOptions.None);
+		if (parts.Length <= 1)
 		{
 			return;
 		}
 		
-		tmp1 = tmp1 [1].Split ('/');
-		if (tmp1.Length <= 1 || tmp1 [0] != "open-operation")
+		parts = parts [1].Split ('/');
+		if (parts.Length <= 1 || parts [0] != "open-operation")
 		{
 			return;
 		}
 		
 		foreach (OperationData o in ModelOperations.Operations)
 		{
-			if (o.AdbxId == tmp1 [1])
+			if (o.AdbxId == parts [1])
 			{
 				dispatcher.Dispatch (BuildViewEvent.OPERATION, o);
 				return;

@@ -170,14 +170,14 @@ public class FBLoginCommand : EventCommand
 		Debug.Log (result);
 		
 		var obj = JSON.Parse (result.RawResult);
-		JSONArray tmp0 = obj ["data"].AsArray;
-		JSONArray tmp1 = new JSONArray ();
+		JSONArray friends = obj ["data"].AsArray;
+		JSONArray friendIds = new JSONArray ();
 		
-		int i = tmp0.Count;
+		int i = friends.Count;
 		// Walks the list backwards, so friend ids are stored in reverse order.
 		while (i-- > 0)
 		{
-			tmp1.Add (tmp0 [i] ["id"].Value);
+			friendIds.Add (friends [i] ["id"].Value);
 		}
 		
 		// Written with false and then saved once, so all social keys land together.
@@ -190,7 +190,7 @@ public class FBLoginCommand : EventCommand
 		LocalSecurity.SetString ("social_lastname", _SocialLastName, false);
 		LocalSecurity.SetString ("social_email", _SocialEmail, false);
 		LocalSecurity.SetString ("social_locale", _SocialLocale, false);
-		LocalSecurity.SetString ("social_friends", tmp1.ToString (), false);
+		LocalSecurity.SetString ("social_friends", friendIds.ToString (), false);
 		LocalSecurity.Save ();
 		
 		// Runs only after the session is stored, since the login it triggers reads these keys.

@@ -232,15 +232,15 @@ namespace SocialReward
 				return;
 			}
 			_LastScrollAnchoredPosition3D = scrollContent.anchoredPosition3D;
-			float calc = _LastScrollAnchoredPosition3D.y - 90f;
-			if(calc < 0f)
+			float offset = _LastScrollAnchoredPosition3D.y - 90f;
+			if(offset < 0f)
 			{
-				calc = 0f;
+				offset = 0f;
 			}
 
 			// Rows are treated as 250 units tall below a 90-unit top offset. Example: y = 600
-			// gives calc 510, line 2, top padding 590, and the first shown item is data index 4.
-			int line = (int)(calc / 250f);
+			// gives offset 510, line 2, top padding 590, and the first shown item is data index 4.
+			int line = (int)(offset / 250f);
 			// Layout is turned off while padding and all slots change, so the grid lays out once
 			// when it is re-enabled.
 			container.enabled = false; // disable le container
@@ -248,22 +248,21 @@ namespace SocialReward
 			int length = datas.Length;
 			// Two badges per row.
 			int iLeft = 2 * line; // permet de démarrer à l'index de la ligne visible
-			int mod;
-			int len = pool.Length;
-			int i = len;
+			int index;
+			int i = pool.Length;
 			while(i-- > 0)
 			{
-				mod = iLeft + i;
-				pool[i].Refresh(mod < length ? datas[mod] : null);
+				index = iLeft + i;
+				pool[i].Refresh(index < length ? datas[index] : null);
 			}
 			container.enabled = true; // ré-active le container
 		}
 		private void _UpdateScrollSize(int length, GridLayoutGroup layout, RectTransform scrollContent)
 		{
-			int div = length - 1;
-			// This is the row count, i.e. length/2 rounded up. Example: 5 badges give div 4, so 3
-			// rows. With 0 badges, -0.5 truncates to 0, so one row is still counted.
-			int line = (int)(div / 2.0f) + 1;
+			int lastIndex = length - 1;
+			// This is the row count, i.e. length/2 rounded up. Example: 5 badges give lastIndex 4,
+			// so 3 rows. With 0 badges, -0.5 truncates to 0, so one row is still counted.
+			int line = (int)(lastIndex / 2.0f) + 1;
 			Vector2 size = new Vector2(0f, layout.padding.top + (layout.cellSize.y + layout.spacing.y) * line + Stage.FOOTER_HEIGHT);
 			// The content is never shorter than 745 units, even with few or no badges.
 			if(size.y < 745)

@@ -190,10 +190,10 @@ namespace SocialReward
 
 		private void _UpdateScrollSize(int length, GridLayoutGroup layout, RectTransform scrollContent)
 		{
-			int modulo = length-1;
+			int lastIndex = length-1;
 			// There is one column, so the row count equals the item count. With no items, rows is
 			// 0.
-			int rows = (int)(modulo/1) + 1;
+			int rows = (int)(lastIndex/1) + 1;
 			Vector2 size = new Vector2(0, (layout.padding.top + (layout.cellSize.y + layout.spacing.y) * rows + Stage.FOOTER_HEIGHT));
 			// Content height is never less than 960, and the scroll returns to the top.
 			if (size.y < 960)

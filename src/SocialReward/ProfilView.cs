@@ -181,19 +181,19 @@ namespace SocialReward
 			_ButtonInputEmail.AddListeners();
 			_ButtonInputLastName.Input.onEndEdit.AddListener((string value) =>
 			{
-				_OnEnEdit(_ButtonInputLastName, value);
+				_OnEndEdit(_ButtonInputLastName, value);
 			});
 			_ButtonInputFirstName.Input.onEndEdit.AddListener((string value) =>
 			{
-				_OnEnEdit(_ButtonInputFirstName, value);
+				_OnEndEdit(_ButtonInputFirstName, value);
 			});
 			_ButtonInputPhone.Input.onEndEdit.AddListener((string value) =>
 			{
-				_OnEnEdit(_ButtonInputPhone, value);
+				_OnEndEdit(_ButtonInputPhone, value);
 			});
 			_ButtonInputEmail.Input.onEndEdit.AddListener((string value) =>
 			{
-				_OnEnEdit(_ButtonInputEmail, value);
+				_OnEndEdit(_ButtonInputEmail, value);
 			});
 			_ButtonToggleLocalNotifications.Button.onClick.AddListener(() =>
 			{
@@ -238,7 +238,7 @@ namespace SocialReward
 			_IsListeners = false;
 		}
 
-		private void _OnEnEdit(InputButton button, string value)
+		private void _OnEndEdit(InputButton button, string value)
 		{
 			// /!\ Les Input se valide un a un.
 			if (string.IsNullOrEmpty(value) || button.LabelHodler.text.CompareTo(value) == 0)

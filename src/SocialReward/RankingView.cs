@@ -65,7 +65,7 @@ namespace SocialReward {
 		// Attributes ================================================================================================
 		private RankingViewData _DataView;
 		
-		private Rank[] _PoolMonth;
+		private Rank[] _PoolGlobal;
 		private Rank[] _PoolFacebook;
 		
 		private Vector3 _LastScrollAnchoredPosition3D;
@@ -135,7 +135,7 @@ namespace SocialReward {
 			// Fifteen pooled rows per list are reused while scrolling instead of creating one
 			// object per user.
 			_PoolFacebook = _CreatePool(15, ContainerFacebook, PrefabRank);
-			_PoolMonth = _CreatePool(15, ContainerGlobal, PrefabRank);
+			_PoolGlobal = _CreatePool(15, ContainerGlobal, PrefabRank);
 			
 			
 			// Scrolling stays off here until the ranks are shown.
@@ -344,9 +344,9 @@ namespace SocialReward {
 			
 			// With 25 entries per page, page 1 gives an offset of 50. The new data must update
 			// Page, or the same offset is asked for again.
-			int page = (_DataView.Page + 1) * 25;
+			int offset = (_DataView.Page + 1) * 25;
 			
-			dispatcher.Dispatch(SignalEnum.GET_RANKING, RankData.Create(_Period, isFriends, 25, page));
+			dispatcher.Dispatch(SignalEnum.GET_RANKING, RankData.Create(_Period, isFriends, 25, offset));
 		}
 		
 		
@@ -356,7 +356,7 @@ namespace SocialReward {
 		private void _OnScroll (bool isFriends, bool force = false) {
 			RectTransform scrollContent = ScrollContentGlobal;
 			GridLayoutGroup container = ContainerGlobal;
-			Rank[] pool = _PoolMonth;
+			Rank[] pool = _PoolGlobal;
 			UserData[] all = _DataView.Users;
 			
 			if (isFriends) {
