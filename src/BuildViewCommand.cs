@@ -65,7 +65,7 @@ public class BuildViewCommand : EventCommand
 		
 		// A back event carries no screen of its own, so it is handled before any prefab or layer
 		// lookup.
-		BuildViewEvent eventType = (BuildViewEvent)(int)evt.type;
+		BuildViewEvent eventType = (BuildViewEvent)evt.type;
 		
 		if(eventType == BuildViewEvent.BACK)
 		{
@@ -88,7 +88,7 @@ public class BuildViewCommand : EventCommand
 		int currentIndex = _GetDirectionIndexByEventType(eventType);
 		// Read before the stack changes so the direction compares against the screen being left.
 		// An empty stack counts as index 0, the splash.
-		int previousIndex = _Events.Count > 0 ? _GetDirectionIndexByEventType((BuildViewEvent)(int)_Events[_Events.Count-1].type) : 0;
+		int previousIndex = _Events.Count > 0 ? _GetDirectionIndexByEventType((BuildViewEvent)_Events[_Events.Count-1].type) : 0;
 		
 		// Replayed back navigation: pop the screen being left, so the previous one is again on
 		// top.
@@ -194,7 +194,7 @@ public class BuildViewCommand : EventCommand
 		GameObject o = Resources.Load("Prefabs/View/" + _PrefabName) as GameObject;
 		RectTransform oRect = o.GetComponent<RectTransform>();
 
-		GameObject g = MonoBehaviour.Instantiate(o) as GameObject;
+		GameObject g = MonoBehaviour.Instantiate(o);
 		RectTransform rect = g.GetComponent<RectTransform>();
 		
 		// Named after the prefab so FindChild here and in RemoveViewCommand can find it again.

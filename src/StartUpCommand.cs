@@ -26,11 +26,10 @@ public class StartUpCommand : EventCommand
         // stored value mutes.
         if(!string.IsNullOrEmpty(soundsEnable))
         {
-            AudioEngine.Instance.Mute = (soundsEnable == "1" ? false : true);
+            AudioEngine.Instance.Mute = soundsEnable != "1";
         }
 
-        BuildViewData dataBackground = BuildViewData.Create(TweenDirection.NONE);
-		dispatcher.Dispatch(BuildViewEvent.BACKGROUND, dataBackground);
+		dispatcher.Dispatch(BuildViewEvent.BACKGROUND, BuildViewData.Create(TweenDirection.NONE));
 
         // When FB is already initialized the callback runs at once, so the splash is built on both
         // paths.

@@ -20,7 +20,7 @@ namespace SocialReward
 
         #region Constants
         public const string PREFAB_NAME = "PFBackground";
-        public const int DIRECTION_INDEX = (-1);
+        public const int DIRECTION_INDEX = -1;
         public const bool AUTO_CREATE = true;
         #endregion
 

@@ -131,22 +131,19 @@ namespace SocialReward
 
 		private void _OnScroll(bool force = false)
 		{
-			RectTransform rectTransformContent = ScrollContent;
-			GridLayoutGroup gridLayoutContent = Content;
-
 			ButtonLevel[] pool = _PoolButtons;
 			OperationData[] dataArr = _DataView.Operations;
 
 			// Tester si on a besoin de faire un update.
-			if (!force && _LastScrollAnchoredPosition3D.Equals(rectTransformContent.anchoredPosition3D))
+			if (!force && _LastScrollAnchoredPosition3D.Equals(ScrollContent.anchoredPosition3D))
 			{
 				return;
 			}
 			// The position is cached so that only a real move rebuilds the rows.
-			_LastScrollAnchoredPosition3D = rectTransformContent.anchoredPosition3D;
+			_LastScrollAnchoredPosition3D = ScrollContent.anchoredPosition3D;
 
 			// L'index de ligne du tableau de mission.
-			float offset = rectTransformContent.anchoredPosition3D.y - 135;
+			float offset = ScrollContent.anchoredPosition3D.y - 135;
 			// The first 135 units are header, so any offset inside it maps to row 0.
 			if (offset < 0)
 			{
@@ -158,20 +155,19 @@ namespace SocialReward
 			int row = (int)(offset/(int)Content.cellSize.y);
 
 			// On permet la redefinition du tableau
-			gridLayoutContent.enabled = false;
+			Content.enabled = false;
 
 			// On met a jour le header padding de l'ecran
-			gridLayoutContent.padding.top = 135 + (int)Content.cellSize.y * row;
+			Content.padding.top = 135 + (int)Content.cellSize.y * row;
 
 			int length = dataArr.Length;
-			int start = row;
 			int n;
 			int i = pool.Length;
 			while (i-- > 0)
 			{
 				// Pool slot i shows item row+i. Slots past the end are hidden and their button
 				// disabled.
-				n = start+i;
+				n = row+i;
 				if (n < length)
 				{
 					pool[i].Refresh(n, dataArr[n]);
@@ -185,7 +181,7 @@ namespace SocialReward
 			}
 
 			// On permet l'upadte du composant
-			gridLayoutContent.enabled = true;
+			Content.enabled = true;
 		}
 
 		private void _UpdateScrollSize(int length, GridLayoutGroup layout, RectTransform scrollContent)
@@ -193,7 +189,7 @@ namespace SocialReward
 			int lastIndex = length-1;
 			// There is one column, so the row count equals the item count. With no items, rows is
 			// 0.
-			int rows = (int)(lastIndex/1) + 1;
+			int rows = lastIndex/1 + 1;
 			Vector2 size = new Vector2(0, (layout.padding.top + (layout.cellSize.y + layout.spacing.y) * rows + Stage.FOOTER_HEIGHT));
 			// Content height is never less than 960, and the scroll returns to the top.
 			if (size.y < 960)

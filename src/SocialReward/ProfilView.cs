@@ -129,7 +129,7 @@ namespace SocialReward
 
 			_ButtonToggleLocalNotifications.isOn = _DataView.User.LocalNotificationsEnable;
 			_ButtonToggleSounds.isOn = _DataView.User.SoundsEnable;
-			_ButtonToggleFacebook.isOn = FB.IsInitialized && FB.IsLoggedIn;;
+			_ButtonToggleFacebook.isOn = FB.IsInitialized && FB.IsLoggedIn;
 
 			_AddListeners();
 		}

@@ -520,7 +520,7 @@ namespace SocialReward {
 			
 			// Rows start inactive and are filled by _OnScroll.
 			while (length-- > 0) {
-				rank = GameObject.Instantiate(prefab) as Rank;
+				rank = GameObject.Instantiate(prefab);
 				RectTransform rectTransform = rank.GetComponent<RectTransform>();
 				 
 				rectTransform.SetParent(layout.transform);

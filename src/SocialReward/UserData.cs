@@ -69,7 +69,7 @@ namespace SocialReward
             // The badge is rebuilt from JSON, replacing any previous one.
             if (oJSON.ContainsKey("last_badge")) LastBadge = BadgeData.FromJSON(oJSON.GetObject("last_badge"));
             if (oJSON.ContainsKey("timestamp_register")) TimeStampRegister = (int)oJSON.GetNumber("timestamp_register");
-            if (oJSON.ContainsKey("optin")) NewLetter = (bool)oJSON.GetBoolean("optin");
+            if (oJSON.ContainsKey("optin")) NewLetter = oJSON.GetBoolean("optin");
             if (oJSON.ContainsKey("nb_campaigns")) CampaignsPlayedCount = (int)oJSON.GetNumber("nb_campaigns");
             // The server sends "0" for no Facebook id; it is kept as empty so IsNullOrEmpty checks
             // work.
