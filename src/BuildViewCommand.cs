@@ -88,7 +88,7 @@ public class BuildViewCommand : EventCommand
 		int currentIndex = _GetDirectionIndexByEventType(eventType);
 		// Read before the stack changes so the direction compares against the screen being left.
 		// An empty stack counts as index 0, the splash.
-		int previousIndex = _Events.Count > 0 ? _GetDirectionIndexByEventType((BuildViewEvent)_Events[_Events.Count-1].type) : 0;
+		int previousIndex = _Events.Count > 0 ? _GetDirectionIndexByEventType((BuildViewEvent)_Events[_Events.Count-1].type) : SplashView.DIRECTION_INDEX;
 		
 		// Replayed back navigation: pop the screen being left, so the previous one is again on
 		// top.
@@ -292,19 +292,19 @@ public class BuildViewCommand : EventCommand
 	{
 		switch(eventType)
 		{
-			case BuildViewEvent.PROTECT:			return -1;
-			case BuildViewEvent.BACKGROUND:        	return -1;
+			case BuildViewEvent.PROTECT:			return ProtectView.DIRECTION_INDEX;
+			case BuildViewEvent.BACKGROUND:        	return BackgroundView.DIRECTION_INDEX;
 			
-			case BuildViewEvent.BADGES:           	return 10;
-			case BuildViewEvent.BADGE_DETAILS:      return 11;
-			case BuildViewEvent.FOOTER:            	return -1;
-			case BuildViewEvent.HEADER:            	return -1;
-			case BuildViewEvent.MAP:               	return 1;
-			case BuildViewEvent.OPERATION:       	return 2;
-			case BuildViewEvent.PROFIL:            	return 20;
-			case BuildViewEvent.RANKING:        	return 40;
-			case BuildViewEvent.RULE:		       	return 21;
-			case BuildViewEvent.SPLASH:            	return 0;
+			case BuildViewEvent.BADGES:           	return BadgesView.DIRECTION_INDEX;
+			case BuildViewEvent.BADGE_DETAILS:      return BadgeDetailsView.DIRECTION_INDEX;
+			case BuildViewEvent.FOOTER:            	return FooterView.DIRECTION_INDEX;
+			case BuildViewEvent.HEADER:            	return HeaderView.DIRECTION_INDEX;
+			case BuildViewEvent.MAP:               	return MapView.DIRECTION_INDEX;
+			case BuildViewEvent.OPERATION:       	return OperationView.DIRECTION_INDEX;
+			case BuildViewEvent.PROFIL:            	return ProfilView.DIRECTION_INDEX;
+			case BuildViewEvent.RANKING:        	return RankingView.DIRECTION_INDEX;
+			case BuildViewEvent.RULE:		       	return RuleView.DIRECTION_INDEX;
+			case BuildViewEvent.SPLASH:            	return SplashView.DIRECTION_INDEX;
 		}
 		
 		return -1;

@@ -191,10 +191,10 @@ namespace SocialReward
 			// 0.
 			int rows = lastIndex/1 + 1;
 			Vector2 size = new Vector2(0, (layout.padding.top + (layout.cellSize.y + layout.spacing.y) * rows + Stage.FOOTER_HEIGHT));
-			// Content height is never less than 960, and the scroll returns to the top.
-			if (size.y < 960)
+			// Content height is never less than the stage height, and the scroll returns to the top.
+			if (size.y < Stage.HEIGHT)
 			{
-				size.y = 960;
+				size.y = Stage.HEIGHT;
 			}
 			scrollContent.sizeDelta = size;
 			scrollContent.anchoredPosition3D = Vector3.zero;

@@ -344,9 +344,9 @@ namespace SocialReward {
 			
 			// With 25 entries per page, page 1 gives an offset of 50. The new data must update
 			// Page, or the same offset is asked for again.
-			int offset = (_DataView.Page + 1) * 25;
+			int offset = (_DataView.Page + 1) * RankData.LIMIT;
 			
-			dispatcher.Dispatch(SignalEnum.GET_RANKING, RankData.Create(_Period, isFriends, 25, offset));
+			dispatcher.Dispatch(SignalEnum.GET_RANKING, RankData.Create(_Period, isFriends, RankData.LIMIT, offset));
 		}
 		
 		
